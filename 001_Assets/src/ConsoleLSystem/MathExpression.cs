@@ -90,7 +90,7 @@ namespace ConsoleLSystem
                     int hierarchy;
                     if (expression_hierarchy.TryGetValue(expression_string[i], out hierarchy) && i > 0) // not i>=0 cause if a minus sign is the first element be interpret as part of a number
                     {
-                        if ((i - 1 == smallest_hierarchy_operator) && expression_string[i] == '-') // a minus right after an operator is a sign, not an operation
+                        if (expression_hierarchy.ContainsKey(expression_string[i - 1]) && expression_string[i] == '-') // a minus right after an operator is a sign, not an operation
                         {
                             continue;
                         }

@@ -25,10 +25,10 @@ namespace ConsoleLSystem
             MathExpressionComparison comparasion2 = MathExpressionComparasionParser.parse(variableNames, "a>5");
             
             LSystemWordGeneratorBuilder wordGenBuilder = new LSystemWordGeneratorBuilder(variableNames);
-            LSystemNodeGenerator consequent1 = LSystemFileParser.parseWord("B(0,b)[A(a/2)]A(a/2)", wordGenBuilder);
-            LSystemNodeGenerator consequent2 = LSystemFileParser.parseWord("B(a+3.5,b+1)", wordGenBuilder);
-            LSystemNodeGenerator consequent3 = LSystemFileParser.parseWord("B(0,a)", wordGenBuilder);
-            LSystemNodeGenerator consequent4 = LSystemFileParser.parseWord("A(a+1)", wordGenBuilder);
+            LSystemNodeGenerator consequent1 = (LSystemNodeGenerator)LSystemFileParser.parseWord("B(0,b)[A(a/2)]A(a/2)", wordGenBuilder);
+            LSystemNodeGenerator consequent2 = (LSystemNodeGenerator)LSystemFileParser.parseWord("B(a+3.5,b+1)", wordGenBuilder);
+            LSystemNodeGenerator consequent3 = (LSystemNodeGenerator)LSystemFileParser.parseWord("B(0,a)", wordGenBuilder);
+            LSystemNodeGenerator consequent4 = (LSystemNodeGenerator)LSystemFileParser.parseWord("A(a+1)", wordGenBuilder);
 
             LSystemRuleParametric rule1 = new LSystemRuleParametric(B, new MathExpressionComparison[] { comparasion1 }, consequent1);
             LSystemRuleParametric rule2 = new LSystemRuleParametric(B, new MathExpressionComparison[0], consequent2);
@@ -61,9 +61,9 @@ namespace ConsoleLSystem
             var variableNames = new Dictionary<string, int>() { { "a", 0 }, { "b", 1 } };
             LSystemWordGeneratorBuilder wordGenBuilder = new LSystemWordGeneratorBuilder(variableNames);
 
-            LSystemNodeGenerator consequent1 = LSystemFileParser.parseWord("B(a)", wordGenBuilder);
-            LSystemNodeGenerator consequent2 = LSystemFileParser.parseWord("A(1)", wordGenBuilder);
-            LSystemNodeGenerator consequent3 = LSystemFileParser.parseWord("A(a+1)", wordGenBuilder);
+            LSystemNodeGenerator consequent1 = (LSystemNodeGenerator)LSystemFileParser.parseWord("B(a)", wordGenBuilder);
+            LSystemNodeGenerator consequent2 = (LSystemNodeGenerator)LSystemFileParser.parseWord("A(1)", wordGenBuilder);
+            LSystemNodeGenerator consequent3 = (LSystemNodeGenerator)LSystemFileParser.parseWord("A(a+1)", wordGenBuilder);
 
             MathExpressionComparison comparasion1 = MathExpressionComparasionParser.parse(variableNames, "a>b");
             MathExpressionComparison comparasion2 = MathExpressionComparasionParser.parse(variableNames, "a<=b");
