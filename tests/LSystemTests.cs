@@ -93,6 +93,20 @@ namespace ConsoleLSystem
         }
 
         [Fact]
+        public void aStochasticBlockSkipsEmptyLinesAndReadsIndentedSuccessors()
+        {
+            Assert.Equal("B", words("#axiom\nA\n#rules\nA -> #stochastic\n\n  p=1 B\np=0 C\n#stochastic end\n#rules end\n", 1)[1]);
+        }
+
+        [Fact]
+        public void aBasicRuleCopiesItsSuccessorWithItsBranches()
+        {
+            LSystemNode word = LSystemFileParser.parseWord("A", new LSystemWordBuilder());
+            LSystemRuleBasic rule = new LSystemRuleBasic(word.literal, LSystemFileParser.parseWord("B[C]D", new LSystemWordBuilder()));
+            Assert.Equal("B[C]D", rule.rewrite(word, new string[0]).ToString());
+        }
+
+        [Fact]
         public void anAxiomWithUnmatchedParenthesesIsInvalidSyntax()
         {
             Exception e = Assert.Throws<Exception>(() => words("#axiom\nA(1[B]\n#rules\n#rules end\n", 0));

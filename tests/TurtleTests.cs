@@ -62,8 +62,8 @@ public class TurtleTests
         click("Evaluate");
         Console.SetOut(console);
         Assert.Equal("S+S-[F]L\n8\n", log.ToString().Replace("\r", ""));
-        Assert.Equal(new string[] { "LSystem Literal S (0.00, 0.20, 0.00)", "LSystem Literal S (0.20, 0.20, 0.00)",
-            "LSystem Literal F (0.20, 0.20, 0.00)", "LSystem Literal L (0.20, 0.20, 0.00)" }, literals());
+        Assert.Equal(new string[] { "LSystem Literal S (0.00, 0.10, 0.00)", "LSystem Literal S (0.10, 0.10, 0.00)",
+            "LSystem Literal F (0.10, 0.10, 0.00)", "LSystem Literal L (0.10, 0.10, 0.00)" }, literals());
         GameObject segment = GameObject.FindGameObjectsWithTag("LSystemLiteral")[1];
         Assert.Equal("(0.00000, 0.00000, -0.70711, 0.70711)", segment.transform.rotation.ToString());
         Assert.Equal("(0.05, 0.10, 0.05)", segment.transform.localScale.ToString());
@@ -76,18 +76,18 @@ public class TurtleTests
         click("Load file");
         click("Evaluate");
         click("Evaluate");
-        Assert.Equal(new string[] { "LSystem Literal S (0.00, 0.20, 0.00)", "LSystem Literal S (0.00, 0.40, 0.00)", "LSystem Literal A (0.00, 0.60, 0.00)" }, literals());
+        Assert.Equal(new string[] { "LSystem Literal S (0.00, 0.10, 0.00)", "LSystem Literal S (0.00, 0.20, 0.00)", "LSystem Literal A (0.00, 0.30, 0.00)" }, literals());
     }
 
     [Fact]
-    public void aSceneObjectIsMovedNotCopied()
+    public void aSceneObjectIsCopiedForEachLiteralAndKept()
     {
         GameObject segment = new GameObject("Segment");
         turtle.obj = segment;
         turtle.LSystemPath = LSystemTests.writeFile("#axiom\nSS\n#rules\n#rules end\n");
         click("Load file");
         click("Evaluate");
-        Assert.Same(segment, Assert.Single(GameObject.FindGameObjectsWithTag("LSystemLiteral")));
-        Assert.Equal("LSystem Literal S (0.00, 0.42, 0.00)", literals()[0]);
+        Assert.Equal(new string[] { "LSystem Literal S (0.00, 0.10, 0.00)", "LSystem Literal S (0.00, 0.20, 0.00)" }, literals());
+        Assert.Equal("Segment", segment.name);
     }
 }

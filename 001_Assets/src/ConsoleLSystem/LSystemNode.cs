@@ -66,7 +66,7 @@ namespace ConsoleLSystem
             } else if (this.mainChild != null)
             {
                 
-                return new LSystemNode(new LSystemNodeLiteral(this.literal)) {mainChild = mainChild.deep_copy()};
+                return new LSystemNode(new LSystemNodeLiteral(this.literal), this.children.Select(child => child.deep_copy()).ToList(), mainChild.deep_copy());
             } else
             {
                 List<LSystemNode> deepCopyChildren = new List<LSystemNode>();

@@ -82,14 +82,14 @@ public abstract class TurtleLSystem : MonoBehaviour{
         if (PrefabUtility.GetPrefabAssetType (gameObject) != PrefabAssetType.NotAPrefab) {
             objectToAdd = (GameObject)Instantiate(gameObject);
         }else{
-            objectToAdd = gameObject;
+            objectToAdd = (GameObject)Instantiate(gameObject);
         }
 		
         objectToAdd.name = String.Format("LSystem Literal {0}", name);
         objectToAdd.tag = "LSystemLiteral";
         
         objectToAdd.transform.parent = this.gameObject.transform; 
-        objectToAdd.transform.position = transformation.ExtractPosition() + transformation.MultiplyPoint(objectToAdd.transform.position);
+        objectToAdd.transform.position = transformation.MultiplyPoint(objectToAdd.transform.position);
         objectToAdd.transform.rotation = objectToAdd.transform.rotation * (transformation.ExtractRotation());
         objectToAdd.transform.localScale = Vector3.Scale(transformation.ExtractScale(), objectToAdd.transform.localScale);
         return objectToAdd;

@@ -195,13 +195,13 @@ namespace ConsoleLSystem
                             strRule = sr.ReadLine();
                             while (strRule != null && strRule.Trim() != "#stochastic end")
                             {
-                                if (strRule[0] != '#')
+                                if (strRule.Length != 0 && strRule[0] != '#')
                                 {
                                     var m = strictProbability.Match(strRule);
                                     float prob = float.Parse(m.Value.Substring(2), NumberStyles.Any, CultureInfo.InvariantCulture);
                                     probabilities.Add(prob);
                                     int len = m.Value.Length;
-                                    consequents.Add((LSystemNodeGenerator)parseWord(strRule.Substring(len).Trim(), new LSystemWordGeneratorBuilder(predecesor.variableIndex)));
+                                    consequents.Add((LSystemNodeGenerator)parseWord(strRule.Substring(m.Index + len).Trim(), new LSystemWordGeneratorBuilder(predecesor.variableIndex)));
                                 }
                                 strRule = sr.ReadLine();
                             }
