@@ -111,7 +111,7 @@ public abstract class TurtleLSystem : MonoBehaviour{
                 tmp_transformation *= interpreated.Item2;  //transformation
                 if (interpreated.Item1 != null)
                 {
-                    var obj=prepeareGameObject(name, interpreated.Item1, tmp_transformation);                    
+                    prepeareGameObject(name, interpreated.Item1, tmp_transformation);
                 }
                 tmp_transformation *= (Matrix4x4.Scale(interpreated.Item2.ExtractScale()).inverse); //inverse of scale
 
